@@ -1,0 +1,8 @@
+namespace IxneNia.Model.Empanel
+{
+    public class mEmplLogin
+    {
+        public string username { get; set; }
+        public string password { get; set; }
+    }
+}

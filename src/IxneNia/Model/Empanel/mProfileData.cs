@@ -1,0 +1,7 @@
+namespace IxneNia.Model.Empanel
+{
+    public class mProfileData
+    {
+        public string EmplId { get; set; }
+    }
+}
