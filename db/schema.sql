@@ -109,6 +109,207 @@ DELIMITER ;
 
 -- ===== Notifications and devices =====
 
+CREATE TABLE IF NOT EXISTS EmplContDeviceLog (
+  EmplContDeviceLogID INT AUTO_INCREMENT PRIMARY KEY, EmplContID TEXT, DeviceToken VARCHAR(255) UNIQUE,
+  MobilePlatform TEXT, State TEXT, City TEXT, Active CHAR(1) NOT NULL DEFAULT 'Y',
+  LastAccessed DATETIME DEFAULT NOW()
+);
+CREATE TABLE IF NOT EXISTS Notification (
+  NotificationID INT AUTO_INCREMENT PRIMARY KEY, NotificationTitle TEXT, NotificationBody TEXT, SubTitle TEXT,
+  NotificationType TEXT, NotificationSourceID VARCHAR(20), ChannelType VARCHAR(20), ChannelID TEXT,
+  MobileUrl TEXT, IsRedirect VARCHAR(5), NotificationImage TEXT, Link TEXT, LinkText TEXT,
+  State TEXT, City TEXT, InsertedBy TEXT, SendStatus CHAR(1) NOT NULL DEFAULT 'N'
+);
+CREATE TABLE IF NOT EXISTS NotificationLog (
+  NotificationLogID INT AUTO_INCREMENT PRIMARY KEY, EmplContDeviceLogID INT, EmplContID TEXT, DeviceToken VARCHAR(255),
+  MobilePlatform TEXT, NotificationID INT, InsertedBy TEXT, Active CHAR(1), SendStatus CHAR(1), ErrorMsg TEXT,
+  CreatedDate DATETIME DEFAULT NOW(), KEY (EmplContDeviceLogID), KEY (NotificationID)
+);
+-- Event, offer and project notifications (Channel event, offer or project).
+CREATE TABLE IF NOT EXISTS SourceNotification (ID INT AUTO_INCREMENT PRIMARY KEY, Channel VARCHAR(10), SourceID VARCHAR(20),
+  NotificationTitle TEXT, NotificationBody TEXT, State TEXT, City TEXT, InsertedBy TEXT,
+  SendStatus CHAR(1) NOT NULL DEFAULT 'N');
+CREATE TABLE IF NOT EXISTS ScheduleNotification (
+  NotificationID INT AUTO_INCREMENT PRIMARY KEY, TemplateID INT, NotificationTitle TEXT, NotificationBody TEXT,
+  State TEXT, City TEXT, ScheduleDate DATETIME, InsertedBy TEXT
+);
+CREATE TABLE IF NOT EXISTS NotificationTemplate (TemplateID INT AUTO_INCREMENT PRIMARY KEY,
+  NotificationTitle TEXT, NotificationBody TEXT);
+CREATE TABLE IF NOT EXISTS NotificationProject (ProjectID VARCHAR(20) PRIMARY KEY, ProjectName TEXT, City TEXT);
+CREATE TABLE IF NOT EXISTS ProjectInterest (ProjectInterestID INT AUTO_INCREMENT PRIMARY KEY, NotificationID INT,
+  IsInterested CHAR(1), CreatedDate DATETIME DEFAULT NOW());
+-- Kind is the push flag: PROJ or NOTIF.
+CREATE TABLE IF NOT EXISTS AppTracker (TrackerID INT AUTO_INCREMENT PRIMARY KEY, Kind VARCHAR(10), EmplContID TEXT,
+  ProjectID VARCHAR(20), NotificationID INT, Source TEXT, TrackedOn DATETIME DEFAULT NOW());
+
+DELIMITER $$
+
+-- A add/update by DeviceToken, B LastAccessed, C inactive, D active devices, PN those of State and City.
+CREATE OR REPLACE PROCEDURE EmplContDeviceLogData(p_flag TEXT, p_EmplContDeviceLogID TEXT, p_EmplContID TEXT, p_DeviceToken TEXT,
+  p_MobilePlatform TEXT, p_State TEXT, p_City TEXT)
+  IF p_flag = 'A' THEN
+  INSERT INTO EmplContDeviceLog (EmplContID, DeviceToken, MobilePlatform, State, City)
+    VALUES (p_EmplContID, p_DeviceToken, p_MobilePlatform, p_State, p_City)
+    ON DUPLICATE KEY UPDATE EmplContID = p_EmplContID, MobilePlatform = p_MobilePlatform, State = p_State, City = p_City,
+      Active = 'Y', LastAccessed = NOW();
+  SELECT EmplContDeviceLogID FROM EmplContDeviceLog WHERE DeviceToken = p_DeviceToken;
+ELSEIF p_flag = 'B' THEN
+  UPDATE EmplContDeviceLog SET LastAccessed = NOW() WHERE DeviceToken = p_DeviceToken;
+ELSEIF p_flag = 'C' THEN
+  UPDATE EmplContDeviceLog SET Active = 'N' WHERE DeviceToken = p_DeviceToken;
+ELSEIF p_flag = 'D' THEN
+  SELECT * FROM EmplContDeviceLog WHERE Active = 'Y';
+ELSEIF p_flag = 'PN' THEN
+  SELECT * FROM EmplContDeviceLog WHERE Active = 'Y' AND State = p_State AND City = p_City;
+END IF$$
+
+CREATE OR REPLACE PROCEDURE GetEmplContDeviceId(p_DeviceToken TEXT)
+SELECT EmplContDeviceLogID, EmplContID, Active, LastAccessed FROM EmplContDeviceLog WHERE DeviceToken = p_DeviceToken$$
+
+-- A add/update, B all, C by ID, D sent, E unsent; STATE, CITY regions of active devices; RPT log rows.
+CREATE OR REPLACE PROCEDURE NotificationData(p_flag TEXT, p_NotificationID TEXT, p_NotificationTitle TEXT, p_NotificationBody TEXT,
+  p_SubTitle TEXT, p_NotificationType TEXT, p_NotificationSourceID TEXT, p_ChannelType TEXT, p_ChannelID TEXT, p_MobileUrl TEXT,
+  p_IsRedirect TEXT, p_NotificationImage TEXT, p_Link TEXT, p_LinkText TEXT, p_State TEXT, p_City TEXT, p_InsertedBy TEXT)
+  IF p_flag = 'A' THEN
+  INSERT INTO Notification (NotificationID, NotificationTitle, NotificationBody, SubTitle, NotificationType, NotificationSourceID,
+    ChannelType, ChannelID, MobileUrl, IsRedirect, NotificationImage, Link, LinkText, State, City, InsertedBy)
+    VALUES (NULLIF(p_NotificationID, ''), p_NotificationTitle, p_NotificationBody, p_SubTitle, p_NotificationType,
+      p_NotificationSourceID, p_ChannelType, p_ChannelID, p_MobileUrl, p_IsRedirect, p_NotificationImage, p_Link, p_LinkText,
+      p_State, p_City, p_InsertedBy)
+    ON DUPLICATE KEY UPDATE NotificationTitle = p_NotificationTitle, NotificationBody = p_NotificationBody, SubTitle = p_SubTitle,
+      NotificationType = p_NotificationType, NotificationSourceID = p_NotificationSourceID, ChannelType = p_ChannelType,
+      ChannelID = p_ChannelID, MobileUrl = p_MobileUrl, IsRedirect = p_IsRedirect, NotificationImage = p_NotificationImage,
+      Link = p_Link, LinkText = p_LinkText, State = p_State, City = p_City, InsertedBy = p_InsertedBy;
+  SELECT IFNULL(NULLIF(p_NotificationID, ''), LAST_INSERT_ID()) AS NotificationID;
+ELSEIF p_flag = 'B' THEN
+  SELECT * FROM Notification ORDER BY NotificationID DESC;
+ELSEIF p_flag = 'C' THEN
+  SELECT * FROM Notification WHERE NotificationID = p_NotificationID;
+ELSEIF p_flag = 'D' THEN
+  UPDATE Notification SET SendStatus = 'Y' WHERE NotificationID = p_NotificationID;
+ELSEIF p_flag = 'E' THEN
+  SELECT * FROM Notification WHERE SendStatus = 'N' ORDER BY NotificationID;
+ELSEIF p_flag = 'STATE' THEN
+  SELECT DISTINCT State FROM EmplContDeviceLog WHERE Active = 'Y' ORDER BY State;
+ELSEIF p_flag = 'CITY' THEN
+  SELECT DISTINCT City FROM EmplContDeviceLog WHERE Active = 'Y' AND State = p_State ORDER BY City;
+ELSEIF p_flag = 'RPT' THEN
+  SELECT EmplContDeviceLogID, SendStatus, ErrorMsg FROM NotificationLog WHERE NotificationID = p_NotificationID;
+END IF$$
+
+-- A add, B send status, C rows From..To (1 = newest) of a device's log.
+CREATE OR REPLACE PROCEDURE NotificationLogData(p_flag TEXT, p_NotificationLogID TEXT, p_EmplContDeviceLogID TEXT,
+  p_EmplContID TEXT, p_DeviceToken TEXT, p_MobilePlatform TEXT, p_NotificationID TEXT, p_InsertedBy TEXT, p_Active TEXT,
+  p_SendStatus TEXT, p_ErrorMsg TEXT, p_From INT, p_To INT)
+  IF p_flag = 'A' THEN
+  INSERT INTO NotificationLog (EmplContDeviceLogID, EmplContID, DeviceToken, MobilePlatform, NotificationID, InsertedBy, Active,
+    SendStatus, ErrorMsg) VALUES (p_EmplContDeviceLogID, p_EmplContID, p_DeviceToken, p_MobilePlatform, p_NotificationID,
+    p_InsertedBy, p_Active, p_SendStatus, p_ErrorMsg);
+  SELECT LAST_INSERT_ID() AS NotificationLogID;
+ELSEIF p_flag = 'B' THEN
+  UPDATE NotificationLog SET SendStatus = p_SendStatus, ErrorMsg = p_ErrorMsg WHERE NotificationLogID = p_NotificationLogID;
+ELSEIF p_flag = 'C' THEN
+  SELECT w.*, NotificationTitle, NotificationBody, SubTitle, NotificationImage, Link, LinkText, MobileUrl, IsRedirect
+    FROM (SELECT *, ROW_NUMBER() OVER (ORDER BY NotificationLogID DESC) AS RowNo FROM NotificationLog
+      WHERE EmplContDeviceLogID = p_EmplContDeviceLogID) w LEFT JOIN Notification USING (NotificationID)
+    WHERE RowNo BETWEEN p_From AND p_To ORDER BY RowNo;
+END IF$$
+
+-- NOTIF opens per notification, PROJ views per project, between the dates.
+CREATE OR REPLACE PROCEDURE NotificationTracker(p_flag TEXT, p_StartDate DATE, p_EndDate DATE)
+IF p_flag = 'NOTIF' THEN
+  SELECT NotificationID, COUNT(*) AS Opens FROM AppTracker
+    WHERE Kind = 'NOTIF' AND DATE(TrackedOn) BETWEEN p_StartDate AND p_EndDate GROUP BY NotificationID;
+ELSEIF p_flag = 'PROJ' THEN
+  SELECT ProjectID, COUNT(*) AS Views FROM AppTracker
+    WHERE Kind = 'PROJ' AND DATE(TrackedOn) BETWEEN p_StartDate AND p_EndDate GROUP BY ProjectID;
+END IF$$
+
+-- PROJ
+CREATE OR REPLACE PROCEDURE PushProjectTracker(p_flag TEXT, p_EmplContID TEXT, p_ProjectID TEXT, p_NotificationID TEXT, p_Source TEXT)
+IF p_flag = 'PROJ' THEN
+  INSERT INTO AppTracker (Kind, EmplContID, ProjectID, Source) VALUES (p_flag, p_EmplContID, p_ProjectID, p_Source);
+END IF$$
+
+-- NOTIF
+CREATE OR REPLACE PROCEDURE PushNotificationTracker(p_flag TEXT, p_EmplContID TEXT, p_ProjectID TEXT, p_NotificationID TEXT,
+  p_Source TEXT)
+IF p_flag = 'NOTIF' THEN
+  INSERT INTO AppTracker (Kind, EmplContID, NotificationID, Source) VALUES (p_flag, p_EmplContID, p_NotificationID, p_Source);
+END IF$$
+
+CREATE OR REPLACE PROCEDURE Notification_GetProjects(p_City TEXT)
+SELECT ProjectID, ProjectName FROM NotificationProject WHERE City = p_City ORDER BY ProjectName$$
+
+-- F adds an answer (Y or N).
+CREATE OR REPLACE PROCEDURE SaveCPProjectInterest(p_flag TEXT, p_NotificationID TEXT, p_IsInterested TEXT)
+IF p_flag = 'F' THEN
+  INSERT INTO ProjectInterest (NotificationID, IsInterested) VALUES (p_NotificationID, p_IsInterested);
+END IF$$
+
+-- SUM answers per notification between the dates.
+CREATE OR REPLACE PROCEDURE GetProjectInterestReport(p_flag TEXT, p_StartDate DATE, p_EndDate DATE)
+IF p_flag = 'SUM' THEN
+  SELECT NotificationID, SUM(IsInterested = 'Y') AS Interested, SUM(IsInterested = 'N') AS NotInterested FROM ProjectInterest
+    WHERE DATE(CreatedDate) BETWEEN p_StartDate AND p_EndDate GROUP BY NotificationID;
+END IF$$
+
+-- A add/update, B of a SourceID, C by ID, D sent; p_ch is the channel.
+CREATE OR REPLACE PROCEDURE SourceNotificationData(p_ch TEXT, p_flag TEXT, p_ID TEXT, p_SourceID TEXT, p_NotificationTitle TEXT,
+  p_NotificationBody TEXT, p_State TEXT, p_City TEXT, p_InsertedBy TEXT)
+IF p_flag = 'A' THEN
+  INSERT INTO SourceNotification (ID, Channel, SourceID, NotificationTitle, NotificationBody, State, City, InsertedBy)
+    VALUES (NULLIF(p_ID, ''), p_ch, p_SourceID, p_NotificationTitle, p_NotificationBody, p_State, p_City, p_InsertedBy)
+    ON DUPLICATE KEY UPDATE SourceID = p_SourceID, NotificationTitle = p_NotificationTitle, NotificationBody = p_NotificationBody,
+      State = p_State, City = p_City, InsertedBy = p_InsertedBy;
+  SELECT IFNULL(NULLIF(p_ID, ''), LAST_INSERT_ID()) AS ID;
+ELSEIF p_flag = 'B' THEN
+  SELECT * FROM SourceNotification WHERE Channel = p_ch AND SourceID = p_SourceID ORDER BY ID;
+ELSEIF p_flag = 'C' THEN
+  SELECT * FROM SourceNotification WHERE Channel = p_ch AND ID = p_ID;
+ELSEIF p_flag = 'D' THEN
+  UPDATE SourceNotification SET SendStatus = 'Y' WHERE Channel = p_ch AND ID = p_ID;
+END IF$$
+
+CREATE OR REPLACE PROCEDURE EventNotificationData(p_flag TEXT, p_EventNotificationID TEXT, p_EventID TEXT, p_NotificationTitle TEXT,
+  p_NotificationBody TEXT, p_State TEXT, p_City TEXT, p_InsertedBy TEXT)
+CALL SourceNotificationData('event', p_flag, p_EventNotificationID, p_EventID, p_NotificationTitle, p_NotificationBody, p_State, p_City,
+  p_InsertedBy)$$
+
+CREATE OR REPLACE PROCEDURE OfferNotificationData(p_flag TEXT, p_OfferNotificationID TEXT, p_OfferID TEXT, p_NotificationTitle TEXT,
+  p_NotificationBody TEXT, p_State TEXT, p_City TEXT, p_InsertedBy TEXT)
+CALL SourceNotificationData('offer', p_flag, p_OfferNotificationID, p_OfferID, p_NotificationTitle, p_NotificationBody, p_State, p_City,
+  p_InsertedBy)$$
+
+CREATE OR REPLACE PROCEDURE ProjectNotificationData(p_flag TEXT, p_ProjectNotificationID TEXT, p_ProjectID TEXT, p_NotificationTitle TEXT,
+  p_NotificationBody TEXT, p_State TEXT, p_City TEXT, p_InsertedBy TEXT)
+CALL SourceNotificationData('project', p_flag, p_ProjectNotificationID, p_ProjectID, p_NotificationTitle, p_NotificationBody, p_State, p_City,
+  p_InsertedBy)$$
+
+-- INSERT, ALL, ID by NotificationID.
+CREATE OR REPLACE PROCEDURE ScheduleNotificationData(p_flag TEXT, p_NotificationID TEXT, p_TemplateID TEXT, p_NotificationTitle TEXT,
+  p_NotificationBody TEXT, p_State TEXT, p_City TEXT, p_ScheduleDate DATETIME, p_InsertedBy TEXT)
+IF p_flag = 'INSERT' THEN
+  INSERT INTO ScheduleNotification (TemplateID, NotificationTitle, NotificationBody, State, City, ScheduleDate, InsertedBy)
+    VALUES (p_TemplateID, p_NotificationTitle, p_NotificationBody, p_State, p_City, p_ScheduleDate, p_InsertedBy);
+  SELECT LAST_INSERT_ID() AS NotificationID;
+ELSEIF p_flag = 'ALL' THEN
+  SELECT * FROM ScheduleNotification ORDER BY ScheduleDate;
+ELSEIF p_flag = 'ID' THEN
+  SELECT * FROM ScheduleNotification WHERE NotificationID = p_NotificationID;
+END IF$$
+
+-- DELETE
+CREATE OR REPLACE PROCEDURE DeleteNotificationByID(p_flag TEXT, p_NotificationID TEXT)
+IF p_flag = 'DELETE' THEN
+  DELETE FROM ScheduleNotification WHERE NotificationID = p_NotificationID;
+END IF$$
+
+CREATE OR REPLACE PROCEDURE GetTemplateById(p_TemplateID INT)
+SELECT * FROM NotificationTemplate WHERE TemplateID = p_TemplateID$$
+
+DELIMITER ;
+
 -- ===== end notifications =====
 
 -- ===== Queries and tickets (QueryDAL) =====

@@ -12,7 +12,7 @@ namespace IxneNia.DAL.Empanel
                 "p_NotificationType", m.NotificationType, "p_NotificationSourceID", m.NotificationSourceID,
                 "p_ChannelType", m.ChannelType, "p_ChannelID", m.ChannelID, "p_MobileUrl", m.MobileUrl, "p_IsRedirect", m.IsRedirect,
                 "p_NotificationImage", m.NotificationImage, "p_Link", m.Link, "p_LinkText", m.LinkText, "p_State", m.State,
-                "p_City", m.City, "p_InsertedBy", m.InsertedBy, "p_StartDate", m.StartDate, "p_EndDate", m.EndDate);
+                "p_City", m.City, "p_InsertedBy", m.InsertedBy);
         }
 
         public DataSet NotificationTracker(mNotification m, string flag)
@@ -29,12 +29,8 @@ namespace IxneNia.DAL.Empanel
         {
             return DBHelper.ExecuteProcedure("NotificationLogData", "p_flag", flag, "p_NotificationLogID", m.NotificationLogID,
                 "p_EmplContDeviceLogID", m.EmplContDeviceLogID, "p_EmplContID", m.EmplContID, "p_DeviceToken", m.DeviceToken,
-                "p_MobilePlatform", m.MobilePlatform, "p_NotificationID", m.NotificationID, "p_NotificationTitle", m.NotificationTitle,
-                "p_NotificationBody", m.NotificationBody, "p_SubTitle", m.SubTitle, "p_NotificationSourceID", m.NotificationSourceID,
-                "p_NotificationType", m.NotificationType, "p_ChannelType", m.ChannelType, "p_MobileUrl", m.MobileUrl,
-                "p_ChannelID", m.ChannelID, "p_IsRedirect", m.IsRedirect, "p_NotificationImage", m.NotificationImage,
-                "p_Link", m.Link, "p_LinkText", m.LinkText, "p_InsertedBy", m.InsertedBy, "p_Active", m.Active,
-                "p_SendStatus", m.SendStatus, "p_ErrorMsg", m.ErrorMsg, "p_From", m.From, "p_To", m.To);
+                "p_MobilePlatform", m.MobilePlatform, "p_NotificationID", m.NotificationID, "p_InsertedBy", m.InsertedBy,
+                "p_Active", m.Active, "p_SendStatus", m.SendStatus, "p_ErrorMsg", m.ErrorMsg, "p_From", m.From, "p_To", m.To);
         }
 
         public DataTable GetProjects(string city)
