@@ -12,6 +12,10 @@ RETURN IF(MONTH(d) >= 4, YEAR(d), YEAR(d) - 1)$$
 CREATE OR REPLACE FUNCTION FiscalQuarterOf(d DATE) RETURNS VARCHAR(2) DETERMINISTIC
 RETURN CONCAT('Q', ((MONTH(d) + 8) MOD 12) DIV 3 + 1)$$
 
+-- A quarter with its fiscal year, as the booking look-ups and reports take and give it: 'Q1-2024' is April-June 2024.
+CREATE OR REPLACE FUNCTION QuarterLabelOf(d DATE) RETURNS VARCHAR(7) DETERMINISTIC
+RETURN CONCAT(FiscalQuarterOf(d), '-', FiscalYearOf(d))$$
+
 DELIMITER ;
 
 -- ===== Shared tables: partners, their contacts and documents, bookings =====
@@ -334,10 +338,6 @@ CREATE TABLE IF NOT EXISTS QueryLog (
 
 DELIMITER $$
 
--- 'Q1-2024': April-June 2024
-CREATE OR REPLACE FUNCTION QueryQuarterOf(d DATE) RETURNS VARCHAR(7) DETERMINISTIC
-RETURN CONCAT(FiscalQuarterOf(d), '-', FiscalYearOf(d))$$
-
 CREATE OR REPLACE PROCEDURE QueryChildren(p_parentID INT)
 SELECT QueryName, QueryID, QueryTypeID FROM QueryMaster WHERE ParentID = p_parentID ORDER BY QueryID$$
 
@@ -399,13 +399,13 @@ END IF; END$$
 -- The partner's live bookings: R1 zones in a quarter
 CREATE OR REPLACE PROCEDURE GetZoneForEmpl(p_flag CHAR(2), p_emplID TEXT, p_quarter TEXT)
 BEGIN IF p_flag = 'R1' THEN SELECT DISTINCT SFDC_Region AS Zone FROM BrokerBooking WHERE EmplID = p_emplID AND IsCancelled = 'N'
-  AND QueryQuarterOf(SFDC_PropStrengthBookingDateC) = p_quarter; END IF; END$$
+  AND QuarterLabelOf(SFDC_PropStrengthBookingDateC) = p_quarter; END IF; END$$
 
 -- S1 projects in a zone and quarter
 CREATE OR REPLACE PROCEDURE GetCPProjects(p_flag CHAR(2), p_emplID TEXT, p_zone TEXT, p_quarter TEXT)
 BEGIN IF p_flag = 'S1' THEN SELECT DISTINCT SFDC_PropStrengthProjectC AS ProjectID, title AS ProjectName FROM BrokerBooking
   WHERE EmplID = p_emplID AND IsCancelled = 'N' AND SFDC_Region = p_zone
-  AND QueryQuarterOf(SFDC_PropStrengthBookingDateC) = p_quarter; END IF; END$$
+  AND QuarterLabelOf(SFDC_PropStrengthBookingDateC) = p_quarter; END IF; END$$
 
 -- S1 projects in a zone
 CREATE OR REPLACE PROCEDURE GetCPProjectswithoutQuarter(p_flag CHAR(2), p_emplID TEXT, p_zone TEXT)
@@ -419,7 +419,7 @@ BEGIN IF p_flag = 'AB' THEN SELECT DISTINCT FiscalYearOf(SFDC_PropStrengthBookin
 
 -- AC quarters in a zone, earliest first
 CREATE OR REPLACE PROCEDURE GetCPQuarter(p_flag CHAR(2), p_emplID TEXT, p_zone TEXT)
-BEGIN IF p_flag = 'AC' THEN SELECT QueryQuarterOf(SFDC_PropStrengthBookingDateC) AS Quarter FROM BrokerBooking
+BEGIN IF p_flag = 'AC' THEN SELECT QuarterLabelOf(SFDC_PropStrengthBookingDateC) AS Quarter FROM BrokerBooking
   WHERE EmplID = p_emplID AND IsCancelled = 'N' AND SFDC_Region = p_zone GROUP BY Quarter
   ORDER BY MIN(SFDC_PropStrengthBookingDateC); END IF; END$$
 
@@ -564,9 +564,9 @@ DELIMITER $$
 CREATE OR REPLACE FUNCTION InFiscalPeriod(d DATE, fy VARCHAR(10), q VARCHAR(2)) RETURNS BOOL DETERMINISTIC
 RETURN FiscalYearOf(d) = IFNULL(fy, FiscalYearOf(d)) AND FiscalQuarterOf(d) = IFNULL(q, FiscalQuarterOf(d))$$
 
--- d lies in quarter q of the current fiscal year.
-CREATE OR REPLACE FUNCTION InQuarter(d DATE, q VARCHAR(2)) RETURNS BOOL
-RETURN InFiscalPeriod(d, FiscalYearOf(CURDATE()), q)$$
+-- d lies in quarter q ('Q1-2024').
+CREATE OR REPLACE FUNCTION InQuarter(d DATE, q VARCHAR(7)) RETURNS BOOL DETERMINISTIC
+RETURN QuarterLabelOf(d) = q$$
 
 -- A delete the contact's rows, B add, C quarters of year EmplID, D rows of project title, E quarter by region,
 -- F region by project, G fiscal years, H rows of year EmplID.
@@ -581,7 +581,7 @@ BEGIN
       SFDC_PropStrengthBookingDateC, SFDC_Amount) VALUES (p_EmplID, p_EmplContID, p_SFDC_Name,
       p_SFDC_PropStrengthProjectC, p_title, p_SFDC_Region, p_SFDC_PropStrengthBookingDateC, p_SFDC_Amount);
   ELSEIF p_flag = 'C' THEN
-    SELECT DISTINCT FiscalQuarterOf(SFDC_PropStrengthBookingDateC) AS Quarter FROM BrokerBooking WHERE EmplContID = p_EmplContID
+    SELECT DISTINCT QuarterLabelOf(SFDC_PropStrengthBookingDateC) AS Quarter FROM BrokerBooking WHERE EmplContID = p_EmplContID
       AND IsCancelled = 'N' AND FiscalYearOf(SFDC_PropStrengthBookingDateC) = p_EmplID ORDER BY Quarter;
   ELSEIF p_flag = 'D' THEN
     SELECT * FROM BrokerBooking WHERE EmplContID = p_EmplContID AND IsCancelled = 'N' AND title = p_title
@@ -635,7 +635,7 @@ BEGIN
     INSERT INTO BrokerEnquiry (EmplID, EmplContID, SFDC_Name, title, SFDC_Region, SFDC_DateOfSiteVisitC)
       VALUES (p_EmplID, p_EmplContID, p_SFDC_Name, p_title, p_SFDC_Region, p_SFDC_DateOfSiteVisitC);
   ELSEIF p_flag = 'C' THEN
-    SELECT DISTINCT FiscalQuarterOf(SFDC_DateOfSiteVisitC) AS Quarter FROM BrokerEnquiry
+    SELECT DISTINCT QuarterLabelOf(SFDC_DateOfSiteVisitC) AS Quarter FROM BrokerEnquiry
       WHERE EmplContID = p_EmplContID AND FiscalYearOf(SFDC_DateOfSiteVisitC) = p_EmplID ORDER BY Quarter;
   ELSEIF p_flag = 'D' THEN
     SELECT * FROM BrokerEnquiry WHERE EmplContID = p_EmplContID AND title = p_title

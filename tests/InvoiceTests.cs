@@ -9,9 +9,8 @@ namespace IxneNia.Tests
 {
     public class InvoiceTests
     {
-        // Booking report quarters are of the current fiscal year.
         static readonly int Fy = DateTime.Today.AddMonths(-3).Year;
-        static readonly string Q1 = Fy + "-05-10", Q2 = Fy + "-08-10";
+        static readonly string Q1 = Fy + "-05-10", Q2 = Fy + "-08-10", Q1L = "Q1-" + Fy, Q2L = "Q2-" + Fy;
         BrokerSFDCDataController b = new BrokerSFDCDataController();
         string e = TestHost.Unique("e");
 
@@ -84,12 +83,12 @@ namespace IxneNia.Tests
 
             b.DeleteBrokerBooking(e, c);
             b.DeleteBrokerEnquiry(e, c);
-            foreach (DataSet ds in new[] { b.GetBrokerBookingFiscalYear(c), b.GetBrokerBookingQuarter(c, fy), b.GetBrokerBookingSummary(c, "Q1"),
-                b.GetBrokerBookingSummaryDetail(c, "Q1", "Pune"), b.GetBrokerBookingData(c, "Q1", "TP1"), b.GetBrokerBookingExcel(c, fy),
-                b.GetBrokerBookingCancelSummary(c, "Q1"), b.GetBrokerBookingCancelSummaryDetail(c, "Q1", "Pune"), b.GetBrokerBookingCancelData(c, "Q1", "P1"),
+            foreach (DataSet ds in new[] { b.GetBrokerBookingFiscalYear(c), b.GetBrokerBookingQuarter(c, fy), b.GetBrokerBookingSummary(c, Q1L),
+                b.GetBrokerBookingSummaryDetail(c, Q1L, "Pune"), b.GetBrokerBookingData(c, Q1L, "TP1"), b.GetBrokerBookingExcel(c, fy),
+                b.GetBrokerBookingCancelSummary(c, Q1L), b.GetBrokerBookingCancelSummaryDetail(c, Q1L, "Pune"), b.GetBrokerBookingCancelData(c, Q1L, "P1"),
                 b.GetBrokerBookingCancelExcel(c, fy), b.GetBrokerEnquiryFiscalYear(c), b.GetBrokerEnquiryExcel(c, fy) })
                 Is("", ds);
-            Is("Pune|1|300.00", b.GetBrokerBookingSummary(c2, "Q1"));
+            Is("Pune|1|300.00", b.GetBrokerBookingSummary(c2, Q1L));
         }
 
         [Fact]
@@ -105,20 +104,20 @@ namespace IxneNia.Tests
             Cancelled(c, "P2", "Goa", Q2, 20);
 
             Is(fy, b.GetBrokerBookingFiscalYear(c));
-            Is("Q1;Q2", b.GetBrokerBookingQuarter(c, fy));
-            Is("Goa|1|200.00;Pune|1|100.00", b.GetBrokerBookingSummary(c, "Q1"));
-            Is("P1|TP1|1|100.00", b.GetBrokerBookingSummaryDetail(c, "Q1", "Pune"));
-            Is("B100", b.GetBrokerBookingData(c, "Q1", "TP1"), "SFDC_Name");
+            Is(Q1L + ";" + Q2L, b.GetBrokerBookingQuarter(c, fy));
+            Is("Goa|1|200.00;Pune|1|100.00", b.GetBrokerBookingSummary(c, Q1L));
+            Is("P1|TP1|1|100.00", b.GetBrokerBookingSummaryDetail(c, Q1L, "Pune"));
+            Is("B100", b.GetBrokerBookingData(c, Q1L, "TP1"), "SFDC_Name");
             Is("B100;B200;B50", b.GetBrokerBookingExcel(c, fy), "SFDC_Name");
-            Is("Pune|1|30.00", b.GetBrokerBookingCancelSummary(c, "Q1"));
-            Is("P2||1|20.00", b.GetBrokerBookingCancelSummaryDetail(c, "Q2", "Goa"));
-            Is("30.00", b.GetBrokerBookingCancelData(c, "Q1", "P1"), "SFDC_Amount");
+            Is("Pune|1|30.00", b.GetBrokerBookingCancelSummary(c, Q1L));
+            Is("P2||1|20.00", b.GetBrokerBookingCancelSummaryDetail(c, Q2L, "Goa"));
+            Is("30.00", b.GetBrokerBookingCancelData(c, Q1L, "P1"), "SFDC_Amount");
             Is("30.00;20.00", b.GetBrokerBookingCancelExcel(c, fy), "SFDC_Amount");
             Is(fy, b.GetBrokerEnquiryFiscalYear(c));
-            Is("Q1;Q2", b.GetBrokerEnquiryQuarter(c, fy));
-            Is("Goa|1;Pune|1", b.GetBrokerEnquirySummary(c, "Q1"));
-            Is("TP1|1", b.GetBrokerEnquirySummaryDetail(c, "Q1", "Pune"));
-            Is("N100", b.GetBrokerEnquiryData(c, "Q1", "TP1"), "SFDC_Name");
+            Is(Q1L + ";" + Q2L, b.GetBrokerEnquiryQuarter(c, fy));
+            Is("Goa|1;Pune|1", b.GetBrokerEnquirySummary(c, Q1L));
+            Is("TP1|1", b.GetBrokerEnquirySummaryDetail(c, Q1L, "Pune"));
+            Is("N100", b.GetBrokerEnquiryData(c, Q1L, "TP1"), "SFDC_Name");
             Is("N100;N200;N50", b.GetBrokerEnquiryExcel(c, fy), "SFDC_Name");
         }
     }
