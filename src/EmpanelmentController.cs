@@ -86,6 +86,7 @@ namespace IxneNia.Controller.Empanel
                 // Arrays to hold state and RERA numbers to check for duplicates
                 string[] tempState = new string[reraDocs.ReraDocs.Count];
                 string[] tempReraNo = new string[reraDocs.ReraDocs.Count];
+                int n = 0;
 
                 foreach (var rera in reraDocs.ReraDocs)
                 {
@@ -104,6 +105,8 @@ namespace IxneNia.Controller.Empanel
                         output.msg = "Duplicate RERA found";
                         return output;
                     }
+                    tempState[n] = rera.state;
+                    tempReraNo[n++] = rera.rerano;
                 }
             }
             foreach (var rera in reraDocs.ReraDocs)
@@ -152,6 +155,7 @@ namespace IxneNia.Controller.Empanel
             {
                 string[] tempState = new string[comp.CompDocs.Count];
                 string[] tempCompNo = new string[comp.CompDocs.Count];
+                int n = 0;
 
                 foreach (var com in comp.CompDocs)
                 {
@@ -167,6 +171,8 @@ namespace IxneNia.Controller.Empanel
                         output.msg = "Duplicate Competency found";
                         return output;
                     }
+                    tempState[n] = com.state;
+                    tempCompNo[n++] = com.enrollmentNo;
                 }
             }
             foreach (var com in comp.CompDocs)
@@ -195,6 +201,7 @@ namespace IxneNia.Controller.Empanel
 
                 string rat = ResolveAttachmentPath(raPhysicalPath, comp.fileName);
                 File.WriteAllBytes(rat, byteData);
+                comp.compCerti = comp.fileName;
             }
         }
 
@@ -219,6 +226,7 @@ namespace IxneNia.Controller.Empanel
                 // Arrays to hold state and RERA numbers to check for duplicates
                 string[] tempState = new string[empl.ReraDoc.Count];
                 string[] tempReraNo = new string[empl.ReraDoc.Count];
+                int n = 0;
 
                 foreach (var rera in empl.ReraDoc)
                 {
@@ -237,10 +245,13 @@ namespace IxneNia.Controller.Empanel
                         output.msg = "Duplicate RERA found";
                         return output;
                     }
+                    tempState[n] = rera.state;
+                    tempReraNo[n++] = rera.rerano;
                 }
 
                 string[] tempGSTState = new string[empl.GstDoc.Count];
                 string[] tempGSTNo = new string[empl.GstDoc.Count];
+                n = 0;
 
                 foreach (var gst in empl.GstDoc)
                 {
@@ -259,6 +270,8 @@ namespace IxneNia.Controller.Empanel
                         output.msg = "Duplicate GST found";
                         return output;
                     }
+                    tempGSTState[n] = gst.state;
+                    tempGSTNo[n++] = gst.gstno;
                 }
 
                 bool hasMaharashtra = empl.ReraDoc.Any(r => r.state == "Maharashtra");
@@ -266,6 +279,7 @@ namespace IxneNia.Controller.Empanel
 
                 string[] tempCompState = new string[empl.CompDocs.Count];
                 string[] tempCompNo = new string[empl.CompDocs.Count];
+                n = 0;
 
                 foreach (var com in empl.CompDocs)
                 {
@@ -285,6 +299,8 @@ namespace IxneNia.Controller.Empanel
                         output.msg = "Duplicate Competency found";
                         return output;
                     }
+                    tempCompState[n] = com.state;
+                    tempCompNo[n++] = com.enrollmentNo;
                 }
 
                 DataSet ds = new DataSet();
@@ -762,7 +778,7 @@ namespace IxneNia.Controller.Empanel
 
         public async Task<List<ProjectDetails>> GetProjectList()
         {
-            string apiUrl = "https://customercare.partnerportal.example/partner-api/get_project_list.json";
+            string apiUrl = ConfigurationManager.AppSettings["PROJECT_LIST_URL"];
             using (HttpClient client = new HttpClient())
             {
                 HttpResponseMessage response = await client.GetAsync(apiUrl);
@@ -988,13 +1004,14 @@ namespace IxneNia.Controller.Empanel
                 List<Document> documents = new List<Document>();
 
                 // List of file URLs
+                string baseUrl = ConfigurationManager.AppSettings["DOCUMENTS_URL"];
                 string[] fileUrls = {
-            "https://cp.partnerportal.example/Documents/Declaration%20of%20MSME%20Non-Registration.doc",
-            "https://cp.partnerportal.example/Documents/Declaration%20of%20GST%20Non-enrollment.docx",
-            "https://cp.partnerportal.example/Documents/Channel%20Partner%20Agreement.docx",
-            "https://cp.partnerportal.example/Documents/Self-Declaration%20for%20Proprietorship.docx",
-            "https://cp.partnerportal.example/Documents/E-Invoicing%20Declaration.docx",
-            "https://cp.partnerportal.example/Documents/Bank%20Details%20Declaration.docx"
+            baseUrl + "Declaration%20of%20MSME%20Non-Registration.doc",
+            baseUrl + "Declaration%20of%20GST%20Non-enrollment.docx",
+            baseUrl + "Channel%20Partner%20Agreement.docx",
+            baseUrl + "Self-Declaration%20for%20Proprietorship.docx",
+            baseUrl + "E-Invoicing%20Declaration.docx",
+            baseUrl + "Bank%20Details%20Declaration.docx"
         };
 
                 foreach (var url in fileUrls)
