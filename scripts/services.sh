@@ -33,7 +33,7 @@ wait_port() {
 }
 
 start_services() {
-  rm -rf "$RUN" && mkdir -p "$RUN/maildir" "$RUN/stub"
+  rm -rf "$RUN" && mkdir -p "$RUN/stub"
   trap stop_services EXIT
   mariadb-install-db --user=root --datadir="$RUN/db" --auth-root-authentication-method=normal > "$RUN/mariadb-install.log"
   mariadbd --user=root --datadir="$RUN/db" --socket="$RUN/mysql.sock" --port=$DB_PORT --bind-address=127.0.0.1 \
