@@ -101,6 +101,94 @@ DELIMITER ;
 
 -- ===== One-time codes (OTPDAL, EOIDAL, ProfileDataDAL codes) =====
 
+CREATE TABLE IF NOT EXISTS ContactOTPLog (
+  ID INT AUTO_INCREMENT PRIMARY KEY, EmplContID INT, EmpanelmentID INT, mobileNumber VARCHAR(20),
+  SMSmessage VARCHAR(500), actionCode VARCHAR(20), response VARCHAR(1000), pin VARCHAR(10), KEY (EmplContID)
+);
+
+CREATE TABLE IF NOT EXISTS LoginPinOTP (
+  ID INT AUTO_INCREMENT PRIMARY KEY, EmplId INT, EmplContId INT, MobileNo VARCHAR(20), Otp VARCHAR(10),
+  ExpiresAt DATETIME, CreateDate DATETIME, UpdatedAt DATETIME, KEY (EmplContId)
+);
+
+CREATE TABLE IF NOT EXISTS EOIOTP (
+  ID INT AUTO_INCREMENT PRIMARY KEY, CountryCode VARCHAR(10), Mobile VARCHAR(20), OTPNo VARCHAR(10), KEY (Mobile)
+);
+
+CREATE TABLE IF NOT EXISTS ContactChangeOTP (
+  ID INT AUTO_INCREMENT PRIMARY KEY, EmplContID INT, OTPNo VARCHAR(10), KEY (EmplContID)
+);
+
+INSERT IGNORE INTO MailTemplate (MailTempleteCode, Subject, Body) VALUES ('OTP', 'Your verification code',
+  'Dear #EmpanelmentName#,<br/>Your verification code is #VERCODE#.<br/>Regards, Northwind Homes');
+
+DELIMITER $$
+
+-- A store, B the contact's latest code, C Msg Y when pin is the contact's latest code.
+CREATE OR REPLACE PROCEDURE Call_SP_OTP(p_flag VARCHAR(20), p_EmplContID INT, p_EmpanelmentID INT, p_mobileNumber VARCHAR(20),
+  p_SMSmessage VARCHAR(500), p_actionCode VARCHAR(20), p_response VARCHAR(1000), p_pin VARCHAR(10))
+BEGIN
+  IF p_flag = 'A' THEN
+    INSERT INTO ContactOTPLog (EmplContID, EmpanelmentID, mobileNumber, SMSmessage, actionCode, response, pin)
+      VALUES (p_EmplContID, p_EmpanelmentID, p_mobileNumber, p_SMSmessage, p_actionCode, p_response, p_pin);
+  ELSEIF p_flag = 'B' THEN
+    SELECT pin, mobileNumber, SMSmessage FROM ContactOTPLog WHERE EmplContID = p_EmplContID ORDER BY ID DESC LIMIT 1;
+  ELSEIF p_flag = 'C' THEN
+    SELECT IF((SELECT pin FROM ContactOTPLog WHERE EmplContID = p_EmplContID ORDER BY ID DESC LIMIT 1) = p_pin, 'Y', 'N') AS Msg;
+  END IF;
+END$$
+
+-- A store, B Msg Y when Otp is the contact's latest code and p_ExpiresAt (now) is not past its ExpiresAt.
+CREATE OR REPLACE PROCEDURE OTP_Details(p_flag VARCHAR(20), p_EmplId INT, p_EmplContId INT, p_MobileNo VARCHAR(20),
+  p_Otp VARCHAR(10), p_ExpiresAt DATETIME, p_CreateDate DATETIME, p_UpdatedAt DATETIME)
+BEGIN
+  IF p_flag = 'A' THEN
+    INSERT INTO LoginPinOTP (EmplId, EmplContId, MobileNo, Otp, ExpiresAt, CreateDate, UpdatedAt)
+      VALUES (p_EmplId, p_EmplContId, p_MobileNo, p_Otp, p_ExpiresAt, p_CreateDate, p_UpdatedAt);
+  ELSEIF p_flag = 'B' THEN
+    SELECT IF(EXISTS(SELECT 1 FROM (SELECT Otp, ExpiresAt FROM LoginPinOTP WHERE EmplContId = p_EmplContId ORDER BY ID DESC LIMIT 1) l
+      WHERE l.Otp = p_Otp AND p_ExpiresAt <= l.ExpiresAt), 'Y', 'N') AS Msg;
+  END IF;
+END$$
+
+-- OTP store, VERIFY_OTP 'VERIFIED' when OTPNo is the number's latest code, else 'INVALID'.
+CREATE OR REPLACE PROCEDURE EOI_OTP(p_flag VARCHAR(20), p_CountryCode VARCHAR(10), p_Mobile VARCHAR(20), p_OTPNo VARCHAR(10),
+  p_CpName VARCHAR(200), p_ProjectName VARCHAR(200))
+BEGIN
+  IF p_flag = 'OTP' THEN
+    INSERT INTO EOIOTP (CountryCode, Mobile, OTPNo) VALUES (p_CountryCode, p_Mobile, p_OTPNo);
+  ELSEIF p_flag = 'VERIFY_OTP' THEN
+    SELECT IF((SELECT OTPNo FROM EOIOTP WHERE CountryCode = p_CountryCode AND Mobile = p_Mobile ORDER BY ID DESC LIMIT 1) = p_OTPNo,
+      'VERIFIED', 'INVALID') AS Msg;
+  END IF;
+END$$
+
+-- OTP store the contact's code for a change of number.
+CREATE OR REPLACE PROCEDURE ProfileData_InsertOTP(p_flag VARCHAR(20), p_EmplId INT, p_OTPNo VARCHAR(10))
+BEGIN
+  IF p_flag = 'OTP' THEN
+    INSERT INTO ContactChangeOTP (EmplContID, OTPNo) VALUES (p_EmplId, p_OTPNo);
+  END IF;
+END$$
+
+-- CNFRM_OTP: INVALID_OTP unless the contact's latest code; else the number changes when login and old number match
+-- (UPDATED), or NOT_UPDATED.
+CREATE OR REPLACE PROCEDURE UpdateContact(p_flag VARCHAR(20), p_emplContID INT, p_vertifyOtp VARCHAR(10), p_newContact VARCHAR(20),
+  p_oldContact VARCHAR(20), p_input_user VARCHAR(100), p_input_pass VARCHAR(255))
+BEGIN
+  IF p_flag = 'CNFRM_OTP' THEN
+    IF NOT (SELECT OTPNo FROM ContactChangeOTP WHERE EmplContID = p_emplContID ORDER BY ID DESC LIMIT 1) <=> p_vertifyOtp THEN
+      SELECT 'INVALID_OTP' AS Status;
+    ELSE
+      UPDATE EmpanelmentContact SET Mobile = p_newContact WHERE EmplContID = p_emplContID AND username = p_input_user
+        AND password = p_input_pass AND Mobile = p_oldContact;
+      SELECT IF(ROW_COUNT() > 0, 'UPDATED', 'NOT_UPDATED') AS Status;
+    END IF;
+  END IF;
+END$$
+
+DELIMITER ;
+
 -- ===== end one-time codes =====
 
 -- ===== Empanelment (EmpanelmentDAL) =====

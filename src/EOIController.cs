@@ -26,7 +26,7 @@ namespace IxneNia.Controller.Empanel
         {
             try
             {
-                string url = "https://2factor.in/API/V1/YOUR_2FACTOR_API_KEY/SMS/" + obj.CountryCode + obj.Mobile + "/" + obj.OTPNo + "/CP App otp v2?var1="+ obj.CpName;
+                string url = ConfigurationManager.AppSettings["TWOFACTOR_URL"] + "/API/V1/YOUR_2FACTOR_API_KEY/SMS/" + obj.CountryCode + obj.Mobile + "/" + obj.OTPNo + "/CP App otp v2?var1="+ obj.CpName;
                 WebRequest request = WebRequest.Create(url);
 
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
@@ -57,7 +57,7 @@ namespace IxneNia.Controller.Empanel
             try
             {
                 string apiKey = ConfigurationManager.AppSettings["BUZZIFY_KEY"].ToString();
-                string url = "https://buzzify.in/V2/http-api.php?apikey=" + apiKey + "&senderid=caldebex&number= " + number + " &message=" + message + "&format=json";
+                string url = ConfigurationManager.AppSettings["BUZZIFY_URL"] + "/V2/http-api.php?apikey=" + apiKey + "&senderid=caldebex&number= " + number + " &message=" + message + "&format=json";
                 WebRequest request = WebRequest.Create(url);
 
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();

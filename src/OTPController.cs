@@ -32,9 +32,7 @@ namespace IxneNia.Controller.Empanel
             // it.
             string receiptMobNo = "91"+ emp.Mobile;
             int Otp = GenerateOtp();
-            // Spaces are added here as well as inside the message parts, so the text holds double
-            // spaces around the code.
-            string Msg = this.MessageText1 + " " + Otp.ToString() + " " + this.MessageText2;
+            string Msg = this.MessageText1 + Otp.ToString() + this.MessageText2;
             string response = SendSMS(Otp, receiptMobNo, Msg);
             
             mOTP model = new mOTP();
@@ -62,7 +60,7 @@ namespace IxneNia.Controller.Empanel
                 string msg_key = ConfigurationManager.AppSettings["BUZZIFY_KEY"].ToString();
                 // The message is put into the query string as it is, not URL-encoded, so spaces
                 // and symbols reach the gateway unescaped.
-                url = "https://buzzify.in/V2/http-api.php?apikey="+ msg_key + "&senderid=northwind&number=" + receiptMobNo + "&message=" + Msg + "&format=json";
+                url = ConfigurationManager.AppSettings["BUZZIFY_URL"] + "/V2/http-api.php?apikey="+ msg_key + "&senderid=northwind&number=" + receiptMobNo + "&message=" + Msg + "&format=json";
                 var request = WebRequest.Create(url);
                 var response = (HttpWebResponse)request.GetResponse();
                 var responseData = new StreamReader(response.GetResponseStream()).ReadToEnd();

@@ -140,7 +140,7 @@ namespace IxneNia.Controller.Empanel
 
                 // This URL puts a space after number= and before &message, and the message is not
                 // URL-encoded.
-                string url = "https://buzzify.in/V2/http-api.php?apikey=" + msg_key+ "&senderid=northwind&number= " + number + " &message="+ message + "&format=json";
+                string url = ConfigurationManager.AppSettings["BUZZIFY_URL"] + "/V2/http-api.php?apikey=" + msg_key+ "&senderid=northwind&number= " + number + " &message="+ message + "&format=json";
 
                 var request = System.Net.WebRequest.Create(url);
                 var response = (System.Net.HttpWebResponse)request.GetResponse();
