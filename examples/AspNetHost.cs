@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Web;
 using System.Web.Hosting;
 
@@ -19,6 +20,9 @@ namespace IxneNia.Example
             AppDomain.CurrentDomain.SetData(".appPath", Root + "/");
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
+            // ASP.NET raises the outgoing connection limit per host (processModel autoConfig); under Mono a response
+            // that is never closed keeps its connection busy, so the default of 2 would stall the third call.
+            ServicePointManager.DefaultConnectionLimit = 1000;
         }
 
         public static void BeginRequest()

@@ -2,9 +2,7 @@ using IxneNia.Controller.Empanel;
 using IxneNia.Model.Empanel;
 using Newtonsoft.Json.Linq;
 using System;
-using System.Configuration;
 using System.Linq;
-using System.Net;
 using Xunit;
 
 namespace IxneNia.Tests
@@ -14,8 +12,6 @@ namespace IxneNia.Tests
         public OTPTests()
         {
             TestHost.Begin();
-            // Mono keeps a connection busy until its response is closed, which the controllers never do.
-            ServicePointManager.FindServicePoint(new Uri(ConfigurationManager.AppSettings["BUZZIFY_URL"])).ConnectionLimit = 1000;
         }
 
         static string Mobile()
