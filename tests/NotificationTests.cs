@@ -17,7 +17,7 @@ namespace IxneNia.Tests
             TestHost.Begin();
         }
 
-        static string[] Col(DataSet ds, string col = "EmplContDeviceLogID") => ds.Tables[0].Rows.Cast<DataRow>().Select(r => r[col] + "").ToArray();
+        static string[] Col(DataSet ds, string col = "EmplContDeviceLogID") => TestHost.Col(ds.Tables[0], col);
         static string[] Rows(DataTable t) => t.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)).ToArray();
         static string Id(DataSet ds) => ds.Tables[0].Rows[0][0] + "";
         static string Val(DataSet ds, string col = "SendStatus") => Col(ds, col)[0];

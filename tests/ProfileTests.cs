@@ -33,11 +33,6 @@ namespace IxneNia.Tests
             return TestHost.Sql("SELECT e.*, c.Email AS ContEmail FROM Empanelment e JOIN EmpanelmentContact c ON c.EmpanelmentID = e.EmplID WHERE e.EmplID = @id", "@id", id).Rows[0];
         }
 
-        static string[] Col(DataTable t, string col)
-        {
-            return t.Rows.Cast<DataRow>().Select(r => r[col].ToString()).ToArray();
-        }
-
         [Fact]
         public void ProfilesAreSavedReadFoundAndReported()
         {
@@ -46,14 +41,14 @@ namespace IxneNia.Tests
             DataRow saved = cp.SaveCPProfile(new mCPProfile { EmplID = a, SelectedCities = city1 + "," + city2, TeamSize = "6-20", AvgTicketSize = "1 - 2 Cr", Answers = "{\"4\":\"0-2\"}" }).Tables[0].Rows[0];
             Assert.Equal("6-20", saved["TeamSize"]);
             Assert.Equal("{\"4\":\"0-2\"}", cp.GetCPProfile(a).Tables[0].Rows[0]["Answers"]);
-            Assert.Contains(city2, Col(cp.GetCities().Tables[0], "City"));
+            Assert.Contains(city2, TestHost.Col(cp.GetCities().Tables[0], "City"));
 
-            Assert.Equal(new[] { a }, Col(cp.GetData("Goa, " + city2, "6-20", "1 - 2 Cr").Tables[0], "EmplID"));
+            Assert.Equal(new[] { a }, TestHost.Col(cp.GetData("Goa, " + city2, "6-20", "1 - 2 Cr").Tables[0], "EmplID"));
             Assert.Empty(cp.GetData(city2, "1-5", "").Tables[0].Rows);
-            Assert.Contains(a, Col(cp.GetData(city1, null, null).Tables[0], "EmplID"));
+            Assert.Contains(a, TestHost.Col(cp.GetData(city1, null, null).Tables[0], "EmplID"));
 
-            Assert.Contains(a, Col(cp.GetCPProfilingReport("ALL").Tables[0], "EmplID"));
-            string[] pending = Col(cp.GetCPProfilingReport("PENDING").Tables[0], "EmplID");
+            Assert.Contains(a, TestHost.Col(cp.GetCPProfilingReport("ALL").Tables[0], "EmplID"));
+            string[] pending = TestHost.Col(cp.GetCPProfilingReport("PENDING").Tables[0], "EmplID");
             Assert.Contains(b, pending);
             Assert.DoesNotContain(a, pending);
         }
@@ -75,7 +70,7 @@ namespace IxneNia.Tests
             Assert.Equal(p[0], new InvoiceController().GetProfileData(p[0]).Tables[0].Rows[0]["EmplID"].ToString());
             DataSet all = pd.GetUserProfileDetails(p[0]);
             Assert.Equal(4, all.Tables.Count);
-            Assert.Equal(new[] { p[1] }, Col(all.Tables[1], "EmplContID"));
+            Assert.Equal(new[] { p[1] }, TestHost.Col(all.Tables[1], "EmplContID"));
             Assert.Equal("G1", all.Tables[3].Rows[0]["gstno"]);
             DataRow alert = pd.GetUserDetailsForAlert(p[1]).Tables[0].Rows[0];
             Assert.Equal("old@x.com", alert["Email"]);
@@ -120,9 +115,9 @@ namespace IxneNia.Tests
                 new mGstDocs { gstno = "G1", state = "Goa", insertflag = false },
                 new mGstDocs { gstno = "G2", state = "Goa", gstcerti = "g2.pdf", insertflag = true } } });
             DataTable rera = pd.GetEmplReraGst(p[1], "RERA").Tables[0];
-            Assert.Equal(new[] { "R1" }, Col(rera, "rerano"));
+            Assert.Equal(new[] { "R1" }, TestHost.Col(rera, "rerano"));
             Assert.Equal(new DateTime(2030, 1, 31), rera.Rows[0]["reraExpiryDate"]);
-            Assert.Equal(new[] { "G2" }, Col(pd.GetEmplReraGst(p[1], "GST").Tables[0], "gstno"));
+            Assert.Equal(new[] { "G2" }, TestHost.Col(pd.GetEmplReraGst(p[1], "GST").Tables[0], "gstno"));
         }
     }
 }

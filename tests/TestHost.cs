@@ -41,6 +41,12 @@ namespace IxneNia.Tests
             return dt;
         }
 
+        /// <summary>The values of one column, as text.</summary>
+        public static string[] Col(DataTable t, string col)
+        {
+            return t.Rows.Cast<DataRow>().Select(r => r[col].ToString()).ToArray();
+        }
+
         /// <summary>The raw text of every mail the SMTP stand-in holds that was sent to the address.</summary>
         public static string[] MailsTo(string address)
         {
