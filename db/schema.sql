@@ -37,7 +37,7 @@ CREATE TABLE IF NOT EXISTS EmpanelmentContact (
   EmplContID INT AUTO_INCREMENT PRIMARY KEY,
   EmpanelmentID INT, Name VARCHAR(200), Mobile VARCHAR(20), Email VARCHAR(150),
   Service_Tax_No VARCHAR(50), TIN_No VARCHAR(50), Enterprise_Membership_ID VARCHAR(50), Region VARCHAR(100),
-  BrokerID VARCHAR(50), SAP_Vendor_Code VARCHAR(50), username VARCHAR(100), password VARCHAR(255), LPIN INT,
+  BrokerID VARCHAR(50), SAP_Vendor_Code VARCHAR(50), username VARCHAR(100), password VARCHAR(255) COLLATE utf8mb4_nopad_bin, LPIN INT,
   createddate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP, Request_Pwd VARCHAR(10), Deviceid VARCHAR(255),
   platform VARCHAR(20), mailsend VARCHAR(10), pwdsend VARCHAR(10), ProfilePic VARCHAR(255),
   BrokerAccountID VARCHAR(50), BrokerContactID VARCHAR(50), Status VARCHAR(20), isSentOTP VARCHAR(10)
@@ -181,7 +181,7 @@ CREATE OR REPLACE PROCEDURE UpdateContact(p_flag VARCHAR(20), p_emplContID INT, 
   p_oldContact VARCHAR(20), p_input_user VARCHAR(100), p_input_pass VARCHAR(255))
 BEGIN
   IF p_flag = 'CNFRM_OTP' THEN
-    IF NOT (SELECT OTPNo FROM ContactChangeOTP WHERE EmplContID = p_emplContID ORDER BY ID DESC LIMIT 1) <=> p_vertifyOtp THEN
+    IF NOT IFNULL((SELECT OTPNo FROM ContactChangeOTP WHERE EmplContID = p_emplContID ORDER BY ID DESC LIMIT 1) = p_vertifyOtp, 0) THEN
       SELECT 'INVALID_OTP' AS Status;
     ELSE
       UPDATE EmpanelmentContact SET Mobile = p_newContact WHERE EmplContID = p_emplContID AND username = p_input_user
@@ -586,15 +586,17 @@ IF p_flag = 'SUM' THEN
     WHERE DATE(CreatedDate) BETWEEN p_StartDate AND p_EndDate GROUP BY NotificationID;
 END IF$$
 
--- A add/update, B of a SourceID, C by ID, D sent; p_ch is the channel.
+-- A add (no ID) or update a row of the channel, B of a SourceID, C by ID, D sent; p_ch is the channel.
 CREATE OR REPLACE PROCEDURE SourceNotificationData(p_ch TEXT, p_flag TEXT, p_ID TEXT, p_SourceID TEXT, p_NotificationTitle TEXT,
   p_NotificationBody TEXT, p_State TEXT, p_City TEXT, p_InsertedBy TEXT)
-IF p_flag = 'A' THEN
-  INSERT INTO SourceNotification (ID, Channel, SourceID, NotificationTitle, NotificationBody, State, City, InsertedBy)
-    VALUES (NULLIF(p_ID, ''), p_ch, p_SourceID, p_NotificationTitle, p_NotificationBody, p_State, p_City, p_InsertedBy)
-    ON DUPLICATE KEY UPDATE SourceID = p_SourceID, NotificationTitle = p_NotificationTitle, NotificationBody = p_NotificationBody,
-      State = p_State, City = p_City, InsertedBy = p_InsertedBy;
-  SELECT IFNULL(NULLIF(p_ID, ''), LAST_INSERT_ID()) AS ID;
+IF p_flag = 'A' AND NULLIF(p_ID, '') IS NULL THEN
+  INSERT INTO SourceNotification (Channel, SourceID, NotificationTitle, NotificationBody, State, City, InsertedBy)
+    VALUES (p_ch, p_SourceID, p_NotificationTitle, p_NotificationBody, p_State, p_City, p_InsertedBy);
+  SELECT LAST_INSERT_ID() AS ID;
+ELSEIF p_flag = 'A' THEN
+  UPDATE SourceNotification SET SourceID = p_SourceID, NotificationTitle = p_NotificationTitle, NotificationBody = p_NotificationBody,
+    State = p_State, City = p_City, InsertedBy = p_InsertedBy WHERE Channel = p_ch AND ID = p_ID;
+  SELECT ID FROM SourceNotification WHERE Channel = p_ch AND ID = p_ID;
 ELSEIF p_flag = 'B' THEN
   SELECT * FROM SourceNotification WHERE Channel = p_ch AND SourceID = p_SourceID ORDER BY ID;
 ELSEIF p_flag = 'C' THEN
@@ -854,10 +856,11 @@ END IF; END$$
 CREATE OR REPLACE PROCEDURE CloseTicket(p_flag CHAR(2), p_ticketID INT)
 BEGIN IF p_flag = 'Q' THEN UPDATE Ticket SET Status = 'Closed' WHERE TicketID = p_ticketID; END IF; END$$
 
--- Y close tickets unanswered 7 days after a close request, gives how many
+-- Y close tickets unanswered 7 days after a close request (the last comment is not the partner's), gives how many
 CREATE OR REPLACE PROCEDURE CloseLateTickets(p_flag CHAR(2))
 BEGIN IF p_flag = 'Y' THEN
-  UPDATE Ticket SET Status = 'Closed' WHERE Status = 'Close Requested' AND CloseRequestDate < NOW() - INTERVAL 7 DAY;
+  UPDATE Ticket SET Status = 'Closed' WHERE Status = 'Close Requested' AND CloseRequestDate < NOW() - INTERVAL 7 DAY
+    AND NOT CommentBy <=> EmplID;
   SELECT ROW_COUNT() AS Closed;
 END IF; END$$
 
@@ -1071,8 +1074,8 @@ BEGIN
     DELETE FROM CPProfileCity WHERE EmplID = p_EmplID;
     INSERT IGNORE INTO CPProfileCity (EmplID, City)
       WITH RECURSIVE s(c, r) AS (
-        SELECT TRIM(SUBSTRING_INDEX(p_SelectedCities, ',', 1)), SUBSTRING(p_SelectedCities, LENGTH(SUBSTRING_INDEX(p_SelectedCities, ',', 1)) + 2)
-        UNION ALL SELECT TRIM(SUBSTRING_INDEX(r, ',', 1)), SUBSTRING(r, LENGTH(SUBSTRING_INDEX(r, ',', 1)) + 2) FROM s WHERE r <> '')
+        SELECT TRIM(SUBSTRING_INDEX(p_SelectedCities, ',', 1)), SUBSTRING(p_SelectedCities, CHAR_LENGTH(SUBSTRING_INDEX(p_SelectedCities, ',', 1)) + 2)
+        UNION ALL SELECT TRIM(SUBSTRING_INDEX(r, ',', 1)), SUBSTRING(r, CHAR_LENGTH(SUBSTRING_INDEX(r, ',', 1)) + 2) FROM s WHERE r <> '')
       SELECT p_EmplID, c FROM s WHERE c <> '';
     SELECT EmplID, SelectedCities, TeamSize, AvgTicketSize, Answers, UpdatedDate FROM CPProfile WHERE EmplID = p_EmplID;
   END IF;

@@ -83,6 +83,7 @@ namespace IxneNia.Tests
             c.UpdatePassword(id, "pw2");
             var l = c.GetEmplLoginDetails(new mEmplLogin { username = u, password = "pw2" });
             Equal($"{id} Ravi {u} Active", $"{l.EmplContID} {l.Name} {l.PanNo} {l.Status}");
+            Null(c.GetEmplLoginDetails(new mEmplLogin { username = u, password = "PW2" }) ?? c.GetEmplLoginDetails(new mEmplLogin { username = u, password = "pw2 " }));
             Equal(1, Rows(c.GetEmpanelmentContactDetailsByEmail(u), "Email"));
             var d = c.GetEmpanelmentContactDetails(c.GetEmpanelmentContactDetailsByID(id).Tables[0].Rows[0]["EmplContID"].ToString());
             Equal(u + "p", d.Pan_No + d.PanCerti);

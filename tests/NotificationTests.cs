@@ -114,6 +114,8 @@ namespace IxneNia.Tests
             string o = Id(of.InsertUpdateNotification(new mOfferNotification { OfferID = st }));
             string p = Id(pr.InsertUpdateNotification(new mProjectNotification { ProjectID = st, NotificationTitle = "P" }));
             of.InsertUpdateNotification(new mOfferNotification { OfferNotificationID = o, OfferID = st, NotificationTitle = "O" });
+            Assert.Empty(of.InsertUpdateNotification(new mOfferNotification { OfferNotificationID = e, OfferID = "x", NotificationTitle = "X" }).Tables[0].Rows);
+            Assert.Equal(e, Val(ev.GetNotificationAll(st), "ID"));
             Assert.Equal("OP", Val(of.GetNotificationAll(st), "NotificationTitle") + Val(pr.GetNotificationAll(st), "NotificationTitle"));
             Send(Notify("event", e), Notify("offer", o));
             pr.UpdateNotificationSendStatus(p);

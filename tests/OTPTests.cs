@@ -135,6 +135,7 @@ namespace IxneNia.Tests
         {
             ProfileDataController ctrl = new ProfileDataController();
             string oldMobile = Mobile(), newMobile = Mobile(), user = TestHost.Unique("u"), id = Contact(oldMobile, user, "pw");
+            Assert.Equal("INVALID_OTP", ctrl.UpdateContact(id, null, newMobile, oldMobile, user, "pw"));
             string reply = ctrl.SendOTP(id, newMobile);
 
             Assert.Contains((string)Sms(newMobile)["id"], reply);

@@ -38,7 +38,7 @@ namespace IxneNia.Tests
         {
             string a = NewPartner()[0], b = NewPartner()[0], city1 = TestHost.Unique("C"), city2 = TestHost.Unique("C");
             cp.SaveCPProfile(new mCPProfile { EmplID = a, SelectedCities = city1 + ", Pune", TeamSize = "1-5", AvgTicketSize = "1 - 2 Cr", Answers = "{}" });
-            DataRow saved = cp.SaveCPProfile(new mCPProfile { EmplID = a, SelectedCities = city1 + "," + city2, TeamSize = "6-20", AvgTicketSize = "1 - 2 Cr", Answers = "{\"4\":\"0-2\"}" }).Tables[0].Rows[0];
+            DataRow saved = cp.SaveCPProfile(new mCPProfile { EmplID = a, SelectedCities = "Thāne," + city1 + "," + city2, TeamSize = "6-20", AvgTicketSize = "1 - 2 Cr", Answers = "{\"4\":\"0-2\"}" }).Tables[0].Rows[0];
             Assert.Equal("6-20", saved["TeamSize"]);
             Assert.Equal("{\"4\":\"0-2\"}", cp.GetCPProfile(a).Tables[0].Rows[0]["Answers"]);
             Assert.Contains(city2, TestHost.Col(cp.GetCities().Tables[0], "City"));
@@ -97,8 +97,8 @@ namespace IxneNia.Tests
         public void AWrongLoginChangesNothing()
         {
             string[] p = NewPartner();
-            Assert.Equal("INVALID_LOGIN", pd.ValidateLogin(p[1], "u", "wrong"));
-            Assert.Equal("INVALID_LOGIN", pd.UpdateEmail(p[1], "new@x.com", "u", "wrong"));
+            Assert.Equal("INVALID_LOGIN", pd.ValidateLogin(p[1], "u", "p "));
+            Assert.Equal("INVALID_LOGIN", pd.UpdateEmail(p[1], "new@x.com", "u", "P"));
             Assert.Equal("INVALID_LOGIN", pd.UpdateCommAddress(p[1], "1 Road", "Pune", "MH", "411001", "x", "p", "India"));
             DataRow r = Partner(p[0]);
             Assert.Equal("old@x.com|old@x.com|", r["Email"] + "|" + r["ContEmail"] + "|" + r["Communication_City"]);

@@ -111,9 +111,11 @@ namespace IxneNia.Tests
             c.CloseQuery(int.Parse(a), "Resolved", "staff1", null);
             JArray chat = JArray.Parse(InChats(c.GetChat(T(a))));
             Assert.Equal("On it False True", chat[0]["body"] + " " + chat[1]["isCloseNotification"] + " " + chat[2]["isCloseNotification"]);
-            Sql("UPDATE Ticket SET CloseRequestDate = NOW() - INTERVAL 8 DAY WHERE TicketID = @t", "@t", a);
+            c.CloseQuery(int.Parse(b), "Resolved?", "staff1", null);
+            c.SaveCPComment(new Ticket { ticketID = b, lastComment = "No, still not resolved" }, cp);
+            Sql("UPDATE Ticket SET CloseRequestDate = NOW() - INTERVAL 8 DAY WHERE TicketID IN (@t, @b)", "@t", a, "@b", b);
             c.CloseLateTickets();
-            Assert.Equal("Closed", Get(cp, a).status);
+            Assert.Equal("Closed Close Requested", Get(cp, a).status + " " + Get(cp, b).status);
             Assert.Equal("spoc" + sub + " Escalated", c.EscalateQuery(int.Parse(b), "Urgent", "staff1") + " " + Get(cp, b).status);
             c.CloseTicket(b);
             Assert.Equal("Closed", Get(cp, b).status);
