@@ -33,7 +33,7 @@ wait_port() {
 }
 
 start_services() {
-  rm -rf "$RUN" && mkdir -p "$RUN/stub"
+  rm -rf "$RUN" && mkdir -p "$RUN"
   trap stop_services EXIT
   mariadb-install-db --user=root --datadir="$RUN/db" --auth-root-authentication-method=normal > "$RUN/mariadb-install.log"
   mariadbd --user=root --datadir="$RUN/db" --socket="$RUN/mysql.sock" --port=$DB_PORT --bind-address=127.0.0.1 \
@@ -41,7 +41,7 @@ start_services() {
   PIDS+=($!)
   /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:$SMTP_PORT -c aiosmtpd.handlers.Mailbox "$RUN/maildir" > "$RUN/smtp.log" 2>&1 &
   PIDS+=($!)
-  /usr/bin/python3 "$ROOT/stubs/http_stub.py" $HTTP_PORT "$RUN/stub" > "$RUN/http_stub.log" 2>&1 &
+  /usr/bin/python3 "$ROOT/stubs/http_stub.py" $HTTP_PORT > "$RUN/http_stub.log" 2>&1 &
   PIDS+=($!)
   wait_port $DB_PORT && wait_port $SMTP_PORT && wait_port $HTTP_PORT
   mariadb --socket="$RUN/mysql.sock" -u root <<'SQL'

@@ -2,7 +2,7 @@
 """Stand-in for the outside HTTP services the library calls (SMS gateways,
 partner project list and document host, FCM); local testing only.
 
-Usage: python3 stubs/http_stub.py PORT DATADIR   (binds 127.0.0.1)
+Usage: python3 stubs/http_stub.py PORT   (binds 127.0.0.1)
 """
 import json
 import os
@@ -18,21 +18,11 @@ PROJECTS = os.path.join(HERE, "data", "get_project_list.json")
 FCM_KEY = os.environ.get("FCM_KEY", "stub-fcm-key")
 LOCK = threading.Lock()
 STORE = {"sms": [], "fcm": []}
-DATADIR = "."
-
-
-def load(kind):
-    path = os.path.join(DATADIR, kind + ".jsonl")
-    if os.path.exists(path):
-        with open(path, encoding="utf-8") as f:
-            STORE[kind] = [json.loads(line) for line in f if line.strip()]
 
 
 def record(kind, rec):
     with LOCK:
         STORE[kind].append(rec)
-        with open(os.path.join(DATADIR, kind + ".jsonl"), "a", encoding="utf-8") as f:
-            f.write(json.dumps(rec) + "\n")
 
 
 class Handler(BaseHTTPRequestHandler):
@@ -59,10 +49,7 @@ class Handler(BaseHTTPRequestHandler):
             with open(PROJECTS, "rb") as f:
                 return self.send(200, f.read(), head=head)
         if path.startswith("/Documents/"):
-            name = unquote(path[len("/Documents/"):])
-            if not name or name in (".", "..") or "/" in name or "\\" in name or "\0" in name:
-                return self.send(403, {"error": "forbidden"}, head=head)
-            file = os.path.join(DOCS, name)
+            file = os.path.join(DOCS, unquote(path[len("/Documents/"):]))
             if not os.path.isfile(file):
                 return self.send(404, {"error": "not found"}, head=head)
             with open(file, "rb") as f:
@@ -107,26 +94,21 @@ class Handler(BaseHTTPRequestHandler):
         except (ValueError, AttributeError):
             return self.send(400, {"error": "invalid json"})
         note = msg.get("notification") or {}
-        token, multicast = msg.get("token") or "", uuid.uuid4().int >> 65
+        token = msg.get("token") or ""
         rec = {"token": token, "title": note.get("title"), "body": note.get("body")}
         if not token:
             record("fcm", dict(rec, error="InvalidRegistration"))
-            return self.send(200, {"multicast_id": multicast, "success": 0, "failure": 1,
+            return self.send(200, {"success": 0, "failure": 1,
                                    "results": [{"error": "InvalidRegistration"}]})
         mid = uuid.uuid4().hex
         record("fcm", dict(rec, id=mid))
-        self.send(200, {"multicast_id": multicast, "success": 1, "failure": 0,
+        self.send(200, {"success": 1, "failure": 0,
                         "results": [{"message_id": mid}]})
 
 
 def main():
-    global DATADIR
-    if len(sys.argv) != 3:
-        sys.exit("usage: http_stub.py PORT DATADIR")
-    DATADIR = sys.argv[2]
-    os.makedirs(DATADIR, exist_ok=True)
-    load("sms")
-    load("fcm")
+    if len(sys.argv) != 2:
+        sys.exit("usage: http_stub.py PORT")
     server = ThreadingHTTPServer(("127.0.0.1", int(sys.argv[1])), Handler)
     try:
         server.serve_forever()

@@ -33,8 +33,7 @@ namespace IxneNia.Tests
         public void Job7_RegisterAndMail()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Dir("")));
-            File.WriteAllText(Dir("r"), "r");
-            File.WriteAllText(Dir("p"), "p");
+            foreach (string f in new[] { "r", "p", "g" }) File.WriteAllText(Dir(f), f);
             var e = Partner("G" + u);
             e.GstDoc.Add(new mGstDocs { state = "Goa", gstno = u, gstcerti = u + "g" });
             var r = c.InsertEmpanelment(e);
@@ -42,7 +41,7 @@ namespace IxneNia.Tests
             Equal("1", Sql(docs));
             Contains(TestHost.MailsTo(e.Email), m => m.Contains("Dear Asha Rao"));
             string admin = TestHost.MailsTo("admin@example.com").First(m => m.Contains("PAN: " + u));
-            True(admin.Contains("filename=" + u + "r") && admin.Contains("filename=" + u + "p") && !admin.Contains(u + "g"));
+            True(new[] { "r", "p", "g" }.All(f => admin.Contains("filename=" + u + f)));
 
             e.EmplID = r.id;
             e.Billing_City = "Pune";

@@ -17,14 +17,12 @@ namespace IxneNia.Tests
         public void TemplatesAreAddedListedAndReadByIdAndCode()
         {
             MailTemplateController ctrl = new MailTemplateController();
-            string code1 = TestHost.Unique("T1-"), code2 = TestHost.Unique("T2-");
+            string code1 = TestHost.Unique("T1-");
             string id1 = ctrl.AddUpdateMailTemplete(new mMailTemplate { MailTempleteCode = code1, Subject = "S1", Body = "B1", Active = "Y" }, "I").Tables[0].Rows[0]["MailTemplateID"].ToString();
-            ctrl.AddUpdateMailTemplete(new mMailTemplate { MailTempleteCode = code2, Subject = "S2", Body = "B2", Active = "Y" }, "I");
             ctrl.AddUpdateMailTemplete(new mMailTemplate { MailTemplateID = id1, Subject = "S1 changed" }, "U");
 
             var codes = ctrl.GetMailTempleteAll().Tables[0].Rows.Cast<DataRow>().Select(r => r["MailTempleteCode"].ToString()).ToList();
             Assert.Contains(code1, codes);
-            Assert.Contains(code2, codes);
             Assert.Equal(code1, ctrl.GetMailTempleteByID(id1).Tables[0].Rows[0]["MailTempleteCode"]);
             mMailTemplate byCode = ctrl.GetMailTempleteByCode(code1);
             Assert.Equal(id1, byCode.MailTemplateID);

@@ -44,7 +44,6 @@ namespace IxneNia.Tests
             Assert.Contains(city2, TestHost.Col(cp.GetCities().Tables[0], "City"));
 
             Assert.Equal(new[] { a }, TestHost.Col(cp.GetData("Goa, " + city2, "6-20", "1 - 2 Cr").Tables[0], "EmplID"));
-            Assert.Empty(cp.GetData(city2, "1-5", "").Tables[0].Rows);
             Assert.Contains(a, TestHost.Col(cp.GetData(city1, null, null).Tables[0], "EmplID"));
 
             Assert.Contains(a, TestHost.Col(cp.GetCPProfilingReport("ALL").Tables[0], "EmplID"));

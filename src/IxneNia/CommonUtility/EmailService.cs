@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
-using System.IO;
 using System.Net;
 using System.Net.Mail;
 
@@ -9,7 +8,7 @@ namespace IxneNia.CommonUtility
 {
     /// <summary>
     /// Sends one mail over SMTP; host, port, sender, credentials and SSL come from the SMTP_*
-    /// settings. Attachment paths that are not files are skipped.
+    /// settings.
     /// </summary>
     public class EmailService
     {
@@ -45,10 +44,7 @@ namespace IxneNia.CommonUtility
                 mail.IsBodyHtml = true;
                 foreach (string path in properties.MailAttachPath)
                 {
-                    if (File.Exists(path))
-                    {
-                        mail.Attachments.Add(new Attachment(path));
-                    }
+                    mail.Attachments.Add(new Attachment(path));
                 }
                 string user = ConfigurationManager.AppSettings["SMTP_USER"];
                 if (!string.IsNullOrEmpty(user))
