@@ -29,10 +29,11 @@ namespace IxneNia.Controller.Empanel
                 string url = ConfigurationManager.AppSettings["TWOFACTOR_URL"] + "/API/V1/YOUR_2FACTOR_API_KEY/SMS/" + obj.CountryCode + obj.Mobile + "/" + obj.OTPNo + "/CP App otp v2?var1="+ obj.CpName;
                 WebRequest request = WebRequest.Create(url);
 
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                StreamReader reader = new StreamReader(response.GetResponseStream());
-
-                return reader.ReadToEnd();
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                {
+                    return reader.ReadToEnd();
+                }
             }
             catch (Exception e)
             {
@@ -48,7 +49,7 @@ namespace IxneNia.Controller.Empanel
             {
                 byte[] bytes = new byte[4];
                 _rdm.GetBytes(bytes);
-                return _min + (int)(BitConverter.ToUInt32(bytes, 0) % (uint)(_max - _min));
+                return _min + (int)(BitConverter.ToUInt32(bytes, 0) % (uint)(_max - _min + 1));
             }
         }
 
@@ -60,10 +61,11 @@ namespace IxneNia.Controller.Empanel
                 string url = ConfigurationManager.AppSettings["BUZZIFY_URL"] + "/V2/http-api.php?apikey=" + apiKey + "&senderid=caldebex&number= " + number + " &message=" + message + "&format=json";
                 WebRequest request = WebRequest.Create(url);
 
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                StreamReader reader = new StreamReader(response.GetResponseStream());
-
-                return reader.ReadToEnd();
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                {
+                    return reader.ReadToEnd();
+                }
             }
             catch (Exception e)
             {

@@ -91,7 +91,7 @@ namespace IxneNia.Controller.Empanel
                 foreach (var rera in reraDocs.ReraDocs)
                 {
                     // Check if multiple RERA entries exist for the same state
-                    if (tempState.Contains(rera.state))
+                    if (tempState.Take(n).Contains(rera.state))
                     {
                         output.status = "fail";
                         output.msg = rera.state + " state can only have one RERA";
@@ -99,7 +99,7 @@ namespace IxneNia.Controller.Empanel
                     }
 
                     // Check for duplicate RERA numbers
-                    if (tempReraNo.Contains(rera.rerano))
+                    if (tempReraNo.Take(n).Contains(rera.rerano))
                     {
                         output.status = "fail";
                         output.msg = "Duplicate RERA found";
@@ -159,13 +159,13 @@ namespace IxneNia.Controller.Empanel
 
                 foreach (var com in comp.CompDocs)
                 {
-                    if (tempState.Contains(com.state))
+                    if (tempState.Take(n).Contains(com.state))
                     {
                         output.status = "fail";
                         output.msg = com.state + " can only have one Competency Certificate";
                         return output;
                     }
-                    if (tempCompNo.Contains(com.enrollmentNo))
+                    if (tempCompNo.Take(n).Contains(com.enrollmentNo))
                     {
                         output.status = "fail";
                         output.msg = "Duplicate Competency found";
@@ -231,7 +231,7 @@ namespace IxneNia.Controller.Empanel
                 foreach (var rera in empl.ReraDoc)
                 {
                     // Check if multiple RERA entries exist for the same state
-                    if (tempState.Contains(rera.state))
+                    if (tempState.Take(n).Contains(rera.state))
                     {
                         output.status = "fail";
                         output.msg = rera.state + " state can only have one RERA";
@@ -239,7 +239,7 @@ namespace IxneNia.Controller.Empanel
                     }
 
                     // Check for duplicate RERA numbers
-                    if (tempReraNo.Contains(rera.rerano))
+                    if (tempReraNo.Take(n).Contains(rera.rerano))
                     {
                         output.status = "fail";
                         output.msg = "Duplicate RERA found";
@@ -256,7 +256,7 @@ namespace IxneNia.Controller.Empanel
                 foreach (var gst in empl.GstDoc)
                 {
                     // Check if multiple GST entries exist for the same state
-                    if (tempGSTState.Contains(gst.state))
+                    if (tempGSTState.Take(n).Contains(gst.state))
                     {
                         output.status = "fail";
                         output.msg = gst.state + " state can only have one GST";
@@ -264,7 +264,7 @@ namespace IxneNia.Controller.Empanel
                     }
 
                     // Check for duplicate GST numbers
-                    if (tempGSTNo.Contains(gst.gstno))
+                    if (tempGSTNo.Take(n).Contains(gst.gstno))
                     {
                         output.status = "fail";
                         output.msg = "Duplicate GST found";
@@ -285,7 +285,7 @@ namespace IxneNia.Controller.Empanel
                 {
 
                     // Check if multiple Comp entries exist for the same state
-                    if (tempCompState.Contains(com.state))
+                    if (tempCompState.Take(n).Contains(com.state))
                     {
                         output.status = "fail";
                         output.msg = com.state + "  can only have one Competency Certificate";
@@ -353,11 +353,11 @@ namespace IxneNia.Controller.Empanel
                         foreach (var comp in empl.CompDocs)
                         {
                             comp.emplId = id;
-                            if (!isFlagD && comp.status == null && comp.state == "Maharashtra")
+                            if (comp.status == null && comp.state == "Maharashtra")
                             {
                                 InsertComp(comp);
                             }
-                            else if (isFlagD && comp.status == "D")
+                            else if (comp.status == "D")
                             {
                                 DeleteComp(comp);
                             }
@@ -678,7 +678,7 @@ namespace IxneNia.Controller.Empanel
                 for (int i = 0; i < length; i++)
                 {
                     rd.GetBytes(buffer);
-                    int rdm = 1 + (int)(BitConverter.ToUInt32(buffer, 0) % (uint)(chars.Length - 1));
+                    int rdm = (int)(BitConverter.ToUInt32(buffer, 0) % (uint)chars.Length);
                     if (!randomString.Contains(chars.GetValue(rdm).ToString()))
                         randomString += chars.GetValue(rdm);
                     else

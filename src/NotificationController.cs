@@ -138,6 +138,9 @@ namespace IxneNia.Controller.Empanel
                         {
 
                             WLog.WriteLog("Error sending notification to DeviceToken = " + ex.Message, "NotificationError");
+                            logData.SendStatus = "N";
+                            logData.ErrorMsg = ex.Message;
+                            UpdateNotificationLog(logData);
                             continue;
                         }
 

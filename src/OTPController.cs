@@ -62,9 +62,12 @@ namespace IxneNia.Controller.Empanel
                 // and symbols reach the gateway unescaped.
                 url = ConfigurationManager.AppSettings["BUZZIFY_URL"] + "/V2/http-api.php?apikey="+ msg_key + "&senderid=northwind&number=" + receiptMobNo + "&message=" + Msg + "&format=json";
                 var request = WebRequest.Create(url);
-                var response = (HttpWebResponse)request.GetResponse();
-                var responseData = new StreamReader(response.GetResponseStream()).ReadToEnd();
-                return responseData;
+                using (var response = (HttpWebResponse)request.GetResponse())
+                using (var reader = new StreamReader(response.GetResponseStream()))
+                {
+                    var responseData = reader.ReadToEnd();
+                    return responseData;
+                }
             }
             catch (Exception ex)
             {
@@ -158,7 +161,7 @@ namespace IxneNia.Controller.Empanel
                 byte[] bytes = new byte[4];
                 rng.GetBytes(bytes);
                 uint value = BitConverter.ToUInt32(bytes, 0);
-                int OtpLen = (int)(min + value % (uint)(max - min));
+                int OtpLen = (int)(min + value % (uint)(max - min + 1));
                 return OtpLen;
             }
         }

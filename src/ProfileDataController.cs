@@ -38,7 +38,7 @@ namespace IxneNia.Controller.Empanel
         {
             mContactOTP OTP = new mContactOTP();
             OTP.EmplId = emplContID;
-            // GenerateRandomNo gives 100000..999998, a different range from the one used for login
+            // GenerateRandomNo gives 100000..999999, a different range from the one used for login
             // and verification codes.
             OTP.OTPNo = this.GenerateRandomNo().ToString();
 
@@ -123,9 +123,7 @@ namespace IxneNia.Controller.Empanel
                 byte[] bytes = new byte[4];
                 _rng.GetBytes(bytes);
                 uint value = BitConverter.ToUInt32(bytes, 0);
-                // The modulus is _max - _min, which is 899999, so 999999 itself can never come
-                // out.
-                return (int)(_min + value % (uint)(_max - _min));
+                return (int)(_min + value % (uint)(_max - _min + 1));
             }
         }
         /// <summary>
@@ -143,10 +141,13 @@ namespace IxneNia.Controller.Empanel
                 string url = ConfigurationManager.AppSettings["BUZZIFY_URL"] + "/V2/http-api.php?apikey=" + msg_key+ "&senderid=northwind&number= " + number + " &message="+ message + "&format=json";
 
                 var request = System.Net.WebRequest.Create(url);
-                var response = (System.Net.HttpWebResponse)request.GetResponse();
-                var responseData = new System.IO.StreamReader(response.GetResponseStream()).ReadToEnd();
+                using (var response = (System.Net.HttpWebResponse)request.GetResponse())
+                using (var reader = new System.IO.StreamReader(response.GetResponseStream()))
+                {
+                    var responseData = reader.ReadToEnd();
 
-                return responseData; 
+                    return responseData;
+                }
             }
             catch (Exception e)
             {

@@ -46,12 +46,18 @@ namespace IxneNia.Tests
             e.EmplID = r.id;
             e.Billing_City = "Pune";
             e.ReraDoc[0].status = e.GstDoc[0].status = "D";
+            e.CompDocs.Add(new mCompetencyDocs { state = "Maharashtra", enrollmentNo = u, issueDate = "2024-01-01", expiryDate = "2026-01-01" });
             Equal(r.id, c.InsertEmpanelment(e).id);
             Equal("0", Sql(docs));
+            string comps = "SELECT COUNT(*) FROM EmplCompDocs WHERE EnrollmentNo = @u";
+            Equal("1", Sql(comps));
             Equal("Pune", c.GetCPProperties(r.id).Billing_City);
             Equal("P", c.GetEmpanelmentByPanNo(u).Tables[0].Rows[0]["status"]);
             TestHost.Sql("UPDATE Empanelment SET status = 'A' WHERE Pan_No = @u", "@u", u);
             Equal(1, Rows(c.GetAllApproved(), "Pan_No") * Rows(c.GetEmpanelmentByEmail(e.Email, "0"), "Pan_No"));
+            (e.ReraDoc[0].status, e.CompDocs[0].status) = ("E", "D");
+            c.InsertEmpanelment(e);
+            Equal("0", Sql(comps));
         }
 
         [Fact]
@@ -73,6 +79,8 @@ namespace IxneNia.Tests
             c.DeleteComp(comp);
             c.GetCompetency(got);
             Equal("0 0", got.CompDocs.Count + " " + Sql("SELECT COUNT(*) FROM EmplReraDocs WHERE EmplID = @u", id));
+            Equal("success success", c.UpdateRERA(new mReraDocs { ReraDocs = { new mReraDocs { emplid = id } } }).status + " " +
+                c.UpdateComp(new mCompetencyDocs { CompDocs = { new mCompetencyDocs { emplId = id } } }).status);
         }
 
         [Fact]
@@ -159,6 +167,10 @@ namespace IxneNia.Tests
             Equal("G state can only have one RERA", c.InsertEmpanelment(Partner("G1", "G2")).msg);
             Equal("Duplicate RERA found", c.InsertEmpanelment(Partner("G1", "K1")).msg);
             Equal("RERA details missing", c.InsertEmpanelment(Partner()).msg);
+            var p = Partner("G" + u);
+            p.GstDoc.Add(new mGstDocs { gstno = u });
+            p.CompDocs.Add(new mCompetencyDocs { enrollmentNo = u });
+            Equal("success", c.InsertEmpanelment(p).status);
         }
     }
 }
