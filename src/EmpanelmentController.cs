@@ -275,7 +275,6 @@ namespace IxneNia.Controller.Empanel
                 }
 
                 bool hasMaharashtra = empl.ReraDoc.Any(r => r.state == "Maharashtra");
-                bool isFlagD = empl.ReraDoc.Any(r => r.status == "D");
 
                 string[] tempCompState = new string[empl.CompDocs.Count];
                 string[] tempCompNo = new string[empl.CompDocs.Count];
