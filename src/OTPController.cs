@@ -149,8 +149,7 @@ namespace IxneNia.Controller.Empanel
 
 
         /// <summary>
-        /// The result lies in 111111..999997, because the remainder is taken modulo max - min,
-        /// which is 888888; for example a value of 888888 maps back to 111111.
+        /// The result lies in 111111..999999.
         /// </summary>
         public int GenerateOtp()
         {
@@ -161,8 +160,7 @@ namespace IxneNia.Controller.Empanel
                 byte[] bytes = new byte[4];
                 rng.GetBytes(bytes);
                 uint value = BitConverter.ToUInt32(bytes, 0);
-                int OtpLen = (int)(min + value % (uint)(max - min + 1));
-                return OtpLen;
+                return (int)(min + value % (uint)(max - min + 1));
             }
         }
 
