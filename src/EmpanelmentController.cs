@@ -139,8 +139,8 @@ namespace IxneNia.Controller.Empanel
                     Directory.CreateDirectory(raPhysicalPath);
                 }
 
-                string rat = ResolveAttachmentPath(raPhysicalPath, rera.fileName);
-                File.WriteAllBytes(rat, byteData);
+                string filePath = ResolveAttachmentPath(raPhysicalPath, rera.fileName);
+                File.WriteAllBytes(filePath, byteData);
                 rera.reracerti = rera.fileName;
             }
         }
@@ -199,8 +199,8 @@ namespace IxneNia.Controller.Empanel
                     Directory.CreateDirectory(raPhysicalPath);
                 }
 
-                string rat = ResolveAttachmentPath(raPhysicalPath, comp.fileName);
-                File.WriteAllBytes(rat, byteData);
+                string filePath = ResolveAttachmentPath(raPhysicalPath, comp.fileName);
+                File.WriteAllBytes(filePath, byteData);
                 comp.compCerti = comp.fileName;
             }
         }
@@ -273,8 +273,6 @@ namespace IxneNia.Controller.Empanel
                     tempGSTState[n] = gst.state;
                     tempGSTNo[n++] = gst.gstno;
                 }
-
-                bool hasMaharashtra = empl.ReraDoc.Any(r => r.state == "Maharashtra");
 
                 string[] tempCompState = new string[empl.CompDocs.Count];
                 string[] tempCompNo = new string[empl.CompDocs.Count];

@@ -195,12 +195,12 @@ namespace IxneNia.Controller.Empanel
             {
                 foreach (DataRow dr in dsTicket.Tables[0].Rows)
                 {
-                    string ticketID1 = dr["TicketID"].ToString();
+                    string ticketID = dr["TicketID"].ToString();
                     string filename = dr["Filename"].ToString();
                     string chatFilename = dr["ChatFilename"].ToString();
                     string fileUrl = GetFileUrl(filename);
                     string chatUrl = GetFileUrl(chatFilename);
-                    DataSet dse = queryDAL.CheckEscalation(ticketID1, "AI");
+                    DataSet dse = queryDAL.CheckEscalation(ticketID, "AI");
                     DataRow drs = dse.Tables[0].Rows[0];
                     bool IsEscalatable = drs["IsEscalatable"] != DBNull.Value && Convert.ToBoolean(drs["IsEscalatable"]);
                     Ticket ticket = new Ticket
