@@ -30,7 +30,7 @@ namespace IxneNia.Tests
             LastName = "Rao", pancerti = u + "p", ReraDoc = reras.Select(r => new mReraDocs { state = r[0] + "", rerano = r.Substring(1), reracerti = u + "r" }).ToList() };
 
         [Fact]
-        public void Job7_RegisterAndMail()
+        public void RegisterAndMail()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Dir("")));
             foreach (string f in new[] { "r", "p", "g" }) File.WriteAllText(Dir(f), f);
@@ -61,7 +61,7 @@ namespace IxneNia.Tests
         }
 
         [Fact]
-        public void Job8_Documents()
+        public void Documents()
         {
             string id = Sql("INSERT INTO Empanelment (Pan_No) VALUES (@u); SELECT LAST_INSERT_ID()");
             var rera = new mReraDocs { emplid = id, state = "Goa", rerano = "R1" };
@@ -84,7 +84,7 @@ namespace IxneNia.Tests
         }
 
         [Fact]
-        public void Job9_ContactsAndLogin()
+        public void ContactsAndLogin()
         {
             string id = NewContact();
             c.UpdatePassword(id, "pw2");
@@ -100,7 +100,7 @@ namespace IxneNia.Tests
         }
 
         [Fact]
-        public void Job10_LoginPin()
+        public void LoginPin()
         {
             string id = NewContact();
             Equal("Success Fail", c.InsertLoginPin(id, 4321).status + " " + c.InsertLoginPin("-1", 1).status);
@@ -110,7 +110,7 @@ namespace IxneNia.Tests
         }
 
         [Fact]
-        public void Job11_GuestAndCPEOI()
+        public void GuestAndCPEOI()
         {
             c.SetGuestEmpanelment("Y", u);
             c.SetCPEOI("Y", u);
@@ -128,13 +128,13 @@ namespace IxneNia.Tests
         }
 
         [Fact]
-        public void Job12_EoiProjectList()
+        public void EoiProjectList()
         {
             Equal("101 Lakeview Towers True,103 Sunrise Heights True", string.Join(",", c.GetProjectList().Result.Select(p => $"{p.ProjectId} {p.ProjectName} {p.EoiEnabled}")));
         }
 
         [Fact]
-        public void Job13_AppVersions()
+        public void AppVersions()
         {
             mPostUpdate v(string n) => new mPostUpdate { AppName = u, BuildType = "R", DeviceType = "Android", AppVersion = n, Message = n };
             Equal("Data Added successfully", c.AddPostUpdate(v("1.9")).msg);
@@ -152,7 +152,7 @@ namespace IxneNia.Tests
         }
 
         [Fact]
-        public void Job14_DocumentSizes()
+        public void DocumentSizes()
         {
             foreach (var d in new EmpanelmentController.DocumentManager().GetDocuments())
             {
@@ -162,7 +162,7 @@ namespace IxneNia.Tests
         }
 
         [Fact]
-        public void Rule_RepeatedOrMissingReraRefused()
+        public void RepeatedOrMissingReraRefused()
         {
             Equal("G state can only have one RERA", c.InsertEmpanelment(Partner("G1", "G2")).msg);
             Equal("Duplicate RERA found", c.InsertEmpanelment(Partner("G1", "K1")).msg);

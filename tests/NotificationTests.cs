@@ -103,7 +103,7 @@ namespace IxneNia.Tests
             Assert.Contains(n + " 1 0", Rows(ctrl.GetProjectInterestReport(a, b, "SUM").Tables[0]));
         }
 
-        // Jobs 20-22 (one shared procedure); Send marks a source sent by its channel.
+        // Offer, event and project notifications (one shared procedure); Send marks a source sent by its channel.
         [Fact]
         public void SourceNotificationsAreSavedListedAndMarkedSent()
         {
